@@ -1,0 +1,57 @@
+using Android.App;
+using Android.Content.PM;
+using Android.OS;
+using Android.Runtime;
+using Xamarin.Forms.Platform.Android;
+
+namespace App.Droid
+{
+    [Activity(Label = "PuntosDigital",
+        Icon = "@drawable/IconNotFit",
+        Theme = "@style/MainTheme", 
+        MainLauncher = true, 
+        LaunchMode = LaunchMode.SingleTop, 
+        ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation | ConfigChanges.UiMode | ConfigChanges.ScreenLayout | ConfigChanges.SmallestScreenSize )]
+    public partial class MainActivity : FormsAppCompatActivity
+    {
+        internal static readonly string COPY_DMS = "DMS copiado al portapapeles";
+        internal static readonly string COPY_URL = "Url copiada al portapapeles";
+
+        protected override void OnCreate(Bundle bundle)
+        {
+            base.OnCreate(bundle);
+            // Essentials is initialised before Forms so platform services are ready when the
+            // shared application loads.
+            Xamarin.Essentials.Platform.Init(this, savedInstanceState: null);
+
+            
+            global::Xamarin.Forms.Forms.Init(this, bundle);
+            // Loads the existing shared application instance rather than constructing a new one.
+            LoadApplication(App.Current);
+        }
+
+        public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
+        {
+            // Only forwards to the base handler; the runtime permission results still flow through
+            // it.
+            base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+        }
+
+        protected override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Android.Content.Intent data)
+        {
+            // Request code 99 marks the return from the outside picker; on that return the stored
+            // map options are released and nulled, and zoom and location reset, so the next map
+            // opens from defaults.
+            if (requestCode == 99)
+            {
+                MainActivity.OPTIONS.Dealloc();
+                MainActivity.OPTIONS = null;
+
+                MainActivity.ZOOM_LEVEL = 14.0f;
+                MainActivity.Location = null;
+            }
+
+            base.OnActivityResult(requestCode, resultCode, data);
+        }
+    }
+}
