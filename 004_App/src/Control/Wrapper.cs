@@ -108,9 +108,9 @@ namespace App.Control
         {
             try
             {
-                // Only MenuItems is cleared, so calling this again appends duplicate console and
-                // gallery items.
                 this.MenuItems.Clear();
+                this.ConsoleItems.Clear();
+                this.GalleryItems.Clear();
                 var menus = await MenuWrapper.List(this.IdApp);
                 this.MenuItems.AddRange(menus.Results);
 

@@ -1,31 +1,35 @@
 using System;
 
-namespace App.Model
+namespace App.Model.Type
 {
     /// <summary>
     /// Destination holds the screen kinds that Navigator maps server destination codes onto; Home
     /// is zero and is the fallback.
     /// </summary>
-    class Type
-    {
-        public enum Destination {
-            Home = 0,
-            Logon,
-            ContentsList,
-            ContentDetail,
-            ContentAttachment,
-            Webview,
-            ExternalWebview,
-            Notify,
-            NotifyDetail,
-            Message,
-            Card,
-            Companies,
-            CompanyDetail,
-            DialComposer,
-            MailComposer,
-            Movements,
-            QRReader,
-        }
+    public enum Destination {
+        Home = 0,
+        Logon,
+        ContentsList,
+        ContentDetail,
+        ContentAttachment,
+        Webview,
+        ExternalWebview,
+        Notify,
+        NotifyDetail,
+        Message,
+        Card,
+        Companies,
+        CompanyDetail,
+        DialComposer,
+        MailComposer,
+        Movements,
+        QRReader,
+        ExternalUrl,
+        CardDetailFromConfig,
+        Scan,
+        FacebookPage,
+        InstagramPage,
+        Phone,
+        Email,
     }
 }

@@ -7,6 +7,7 @@ namespace App.Theme
         /// </summary>
         public Color()
         {
+            InitializeComponent();
         }
     }
 }

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 
 using App.Model;
 using Core.SDK;
-using Core.Mobile;
 
 namespace App.Views
 {
@@ -12,29 +11,10 @@ namespace App.Views
 	{
 		public string xWorkType;
 
-		public Contents()
-		{
-			InitializeComponent();
-
-			// Every XAML binding here resolves against this ContentsModel.
-			BindingContext = new ContentsModel();
-		}
-
 		public void OnSelectedViewModel()
 		{
 
 		}
 
-		
-		/// <summary>
-		/// Wired by name from the back image's tap gesture in the XAML, so renaming needs both
-		/// files.
-		/// </summary>
-		void cmdComeBack_Tapped(
-			object sender
-			, EventArgs e)
-		{
-			GeneralClass.This.NavigateBackModal(CoreViews.Contents);
-		}
 	}
 }

@@ -1,17 +1,4 @@
-using App.Controller;
-using App.LocalServices;
-using App.LocalServices.InAppNotifications;
-using App.LocalServices.Navigation;
-using App.LocalServices.SpecialFunctions;
 using App.Model;
-using App.Model.Events;
-using App.Singletons;
-using Core.Model;
-using Core.SDK.Instance;
-using Core.SDK.Session;
-using Core.Utils;
-using System;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -20,24 +7,6 @@ namespace App.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Contents : ContentView, IView
     {
-
-        //***********************************
-        // Constructor
-        //***********************************
-        public Contents()
-        {
-            // Item templates are assigned after InitializeComponent, so they replace any
-            // ItemTemplate the XAML may set on lvwList and lvwNotifyList.
-            InitializeComponent();
-            lvwList.ItemTemplate = CreateListItemTemplate();
-            lvwNotifyList.ItemTemplate = CreateNotifyItemTemplate();
-        }
-
-        //***********************************
-        // Publics
-        //***********************************
-        public void Redraw(Entities Arguments = null)
-        { }
 
         //***********************************
         // Layout
@@ -137,62 +106,6 @@ namespace App.Views
         // Eventos Botões
         //***********************************
         
-        void cmdComeBack_Clicked(System.Object sender, System.EventArgs e)
-        {
-            if (Naveg != null)
-                Naveg.CallBackBtn();
-
-        }
-        void cmdHomePage_Clicked(System.Object sender, System.EventArgs e)
-        {
-            if (Naveg != null)
-                Naveg.NavigateToMenu();
-        }
-        async void cmdButton1_Clicked(System.Object sender, System.EventArgs e)
-        {
-            // A null client gives an empty code, and Convert.ToString turns a null Global1 into an
-            // empty string too, so either case skips the dialog and the QR read entirely.
-            string pCom = client == null ? "" : Convert.ToString(client.Global1);
-            bool perg = true;
-
-            if (!string.IsNullOrEmpty(pCom))
-            {
-                // The QR read starts only after the user confirms the redirect notice; declining
-                // leaves the screen unchanged.
-                perg = PublicUtils.ConfirmDialog("Ao comprar, parte do valor "
-                                + "será doado para um instituto da sua escolha. "
-                                + "Você será redirecionado para o site.");
-                if (perg)
-                {
-                    // Being async void, any exception thrown by ReadQrCode is raised on the UI
-                    // context rather than returned to the button's caller.
-                    await ReadQrCode(3, pCom);
-                }
-            }
-            
-        }
-        void cmdButton2_Clicked(System.Object sender, System.EventArgs e)
-        {
-            // Unlike the back, home and password buttons, this handler does not check Naveg for
-            // null before using it.
-            if (logged)
-            {
-                Naveg.NavigateToContents();
-            }
-            else
-            {
-                Naveg.NavigateToLogon();
-            }
-        }
-        void cmdButton3_Clicked(System.Object sender, System.EventArgs e)
-        {
-            if (Naveg != null)
-                Naveg.ViewButtons(passWord: true);
-        }
-        void lvwList_Clicked(System.Object sender, System.EventArgs e)
-        {
-            ViewArguments(3);
-        }
         void lvwList_ItemSelected(System.Object sender, Xamarin.Forms.SelectedItemChangedEventArgs e)
         {
             VisualElement v = (VisualElement)sender;
@@ -202,60 +115,6 @@ namespace App.Views
         {
             VisualElement v = (VisualElement)sender;
             if (v == null) return;
-        }
-        void cmdDetails_Clicked(System.Object sender, System.EventArgs e)
-        {
-            ViewNotifyArguments(1);
-        }
-        async void cmdMaps_Clicked(System.Object sender, System.EventArgs e)
-        {
-            // The address is built as "street, number"; a null Adress or Number becomes empty text
-            // in the interpolation, which can leave a bare ", " in what is passed to the map.
-            String address = $"{ClientCompany.Adress}, {ClientCompany.Number}";
-            // Place name
-            string placeName = ClientCompany.CompanyName;
-            // Navigate driving
-            await NavigationMaps.NavigateTo(placeName, address, NavigationType.Driving);
-        }
-        void cmdWebsite_Clicked(System.Object sender, System.EventArgs e)
-        {
-            // The website, Facebook and Youtube buttons share WebIntegration, each passing its own
-            // link together with the same Integrations value.
-            WebIntegration(ClientCompany.WebSite, ClientCompany.Integrations);
-        }
-        void cmdFacebook_Clicked(System.Object sender, System.EventArgs e)
-        {
-            WebIntegration(ClientCompany.Facebook, ClientCompany.Integrations);
-        }
-        void cmdYoutube_Clicked(System.Object sender, System.EventArgs e)
-        {
-            WebIntegration(ClientCompany.Youtube, ClientCompany.Integrations);
-        }
-        void cmdPhone_Clicked(System.Object sender, System.EventArgs e)
-        {
-            ((IPhoneWhatsAppText)DependencyService.Get(typeof(IPhoneWhatsAppText)))
-                                                .CallService(ClientCompany.Phone);
-
-        }
-        void cmdEmail_Clicked(System.Object sender, System.EventArgs e)
-        {
-            CompanyEmail email = new CompanyEmail();
-            // The mail form is shown as a WebViewSource inside the app's web view rather than
-            // handed to a separate mail client from here.
-            WebViewSource source = email.ShowMailForm(ClientCompany.Email);
-            ViewWebView(source);
-        }
-
-        void cmdGoToLogon_Clicked(System.Object sender, System.EventArgs e)
-        {
-            // This goes through App.Navigator directly instead of Naveg, unlike cmdButton2 which
-            // uses Naveg for the same logon navigation.
-            App.Navigator.NavigateToLogon();
-        }
-
-        void lvwMovements_Clicked(System.Object sender, System.EventArgs e)
-        {
-            ViewArguments(4);
         }
         void lvwMovements_ItemSelected(System.Object sender, Xamarin.Forms.SelectedItemChangedEventArgs e)
         {
@@ -268,11 +127,6 @@ namespace App.Views
         {
             VisualElement v = (VisualElement)sender;
             if (v == null) return;
-        }
-        void cmdDetail_Clicked(System.Object sender, System.EventArgs e)
-        {
-            // The details button performs a logout rather than opening details.
-            LogOut();
         }
     }
 }

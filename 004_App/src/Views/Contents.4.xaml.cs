@@ -1,10 +1,8 @@
 using App.Model;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace App.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Contents : ContentView, IView
     {
         /// <summary>

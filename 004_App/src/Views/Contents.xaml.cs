@@ -242,10 +242,15 @@ namespace App.Views {
             NavigateTo?.Invoke(sender, e);
         }
         /// <summary>
-        /// The constructor does not load data. Call Sincro to fill the view.
+        /// The constructor does not load data. Call Sincro to fill the view. The row templates
+        /// replace the XAML's empty cells.
         /// </summary>
         public Contents() {
             InitializeComponent();
+            lvwList.ItemTemplate = CreateListItemTemplate();
+            lvwNotifyList.ItemTemplate = CreateNotifyItemTemplate();
+            lvwCompanyList.ItemTemplate = new DataTemplate(CreateCompanyCell);
+            lvwMovements.ItemTemplate = new DataTemplate(CreateMovementCell);
             Initialize();
         }
 
