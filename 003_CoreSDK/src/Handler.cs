@@ -47,6 +47,15 @@ namespace Core.SDK
     {
         private static String _BaseEndpoint { get; set; } = "http://api.brarerex.it/";
 
+        /// <summary>
+        /// Indirizzo base delle WebApi: di default il server di produzione
+        /// </summary>
+        public static String BaseEndpoint
+        {
+            get { return _BaseEndpoint; }
+            set { _BaseEndpoint = value; }
+        }
+
         private static String _AppEndpoint { get; set; } = "App/";
 
         private static String _MenuEndpoint { get; set; } = "Menu/";
