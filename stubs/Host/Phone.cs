@@ -49,13 +49,15 @@ namespace Host
         }
 
         /// <summary>
-        /// Starts the app again (a new MainPage), as a new launch would.
+        /// Starts the app again (a new MainPage), as a new launch would, optionally from a
+        /// notification.
         /// </summary>
-        public void Restart()
+        public void Restart(string idNotification = null)
         {
             Run(() =>
             {
                 App.MainPage = new global::App.MainPage();
+                if (idNotification != null) App.Properties["idNotification"] = idNotification;
                 EnablePlatform(Page);
                 Page.Layout(new Rectangle(0, 0, Width, Height));
             });
@@ -250,6 +252,8 @@ namespace Host
             {
                 case Label label: return string.IsNullOrEmpty(label.Text) ? null : $"label{named}: {label.Text}";
                 case Button button: return $"button{named}: {button.Text}{state}";
+                case global::App.Renderer.EntryAppRenderer bordered when bordered.BorderColor == Color.Red:
+                    return $"entry{named} [{bordered.Placeholder}]: {bordered.Text} (red border)";
                 case Entry entry: return $"entry{named} [{entry.Placeholder}]: {entry.Text}";
                 case Switch toggle: return $"switch{named}: {(toggle.IsToggled ? "on" : "off")}{state}";
                 case CheckBox check: return $"check{named}: {(check.IsChecked ? "on" : "off")}";
