@@ -28,6 +28,14 @@ namespace App.Droid
             global::Xamarin.Forms.Forms.Init(this, bundle);
             // Loads the existing shared application instance rather than constructing a new one.
             LoadApplication(App.Current);
+
+            // A push notification's id, handed on by SplashScreen, opens that notification once
+            // MainPage has loaded its start data.
+            string idNotification = Intent?.GetStringExtra("idNotification");
+            if (idNotification != null)
+            {
+                App.Current.Properties["idNotification"] = idNotification;
+            }
         }
 
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)

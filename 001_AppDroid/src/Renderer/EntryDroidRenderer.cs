@@ -1,3 +1,5 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(App.Renderer.EntryAppRenderer), typeof(App.Droid.Renderer.EntryDroidRenderer))]
+
 namespace App.Droid.Renderer
 {
     using Android.Content;
