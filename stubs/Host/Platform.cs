@@ -28,9 +28,9 @@ namespace Host
                 if (listener.Name != "HttpHandlerDiagnosticListener") return;
                 listener.Subscribe(new Observer<KeyValuePair<string, object>>(e =>
                 {
-                    if (e.Key == "System.Net.Http.Request") Interlocked.Increment(ref _HttpInFlight);
-                    if (e.Key == "System.Net.Http.Response") Interlocked.Decrement(ref _HttpInFlight);
-                }), (name, a, b) => name == "System.Net.Http.Request" || name == "System.Net.Http.Response");
+                    if (e.Key == "System.Net.Http.HttpRequestOut.Start") Interlocked.Increment(ref _HttpInFlight);
+                    if (e.Key == "System.Net.Http.HttpRequestOut.Stop") Interlocked.Decrement(ref _HttpInFlight);
+                }), (name, a, b) => name.StartsWith("System.Net.Http.HttpRequestOut"));
             }));
         }
 
