@@ -15,6 +15,5 @@ namespace App.Views
 		{
 
 		}
-
 	}
 }
