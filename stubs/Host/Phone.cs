@@ -135,6 +135,7 @@ namespace Host
             var names = new Dictionary<Element, string>();
             var all = new List<Shown>();
             var occluders = new List<(Element Element, Rectangle Bounds)>();
+            _RowLeaves.Clear();
             Collect(Page, names, "", false, all, occluders);
             var screen = new Rectangle(0, 0, Width, Height);
             return all.Where(s => s.Bounds.IntersectsWith(screen) && !occluders.Any(o =>
@@ -168,8 +169,8 @@ namespace Host
             if (scrolled && element is VisualElement) bounds = ScrolledBounds(element);
             if (element is ScrollView) scrolled = true;
 
-            if (element is VisualElement layer && !(element is Page) && layer.BackgroundColor != Color.Default
-                && layer.BackgroundColor.A >= 0.5 && layer.Opacity >= 0.5 && element is Layout)
+            if (element is Layout layer && layer.BackgroundColor != Color.Default
+                && layer.BackgroundColor.A >= 0.5 && layer.Opacity >= 0.5)
             {
                 occluders.Add((element, bounds));
             }
@@ -187,7 +188,7 @@ namespace Host
                     {
                         Cell cell = list.TemplatedItems[i];
                         int index = i;
-                        AddRow(all, list, cell is ViewCell viewCell ? viewCell.View : null, owner, bounds, i,
+                        AddRow(all, cell is ViewCell viewCell ? viewCell.View : null, owner, bounds, i,
                             () => list.NotifyRowTapped(index, cell));
                     }
                     return;
@@ -199,7 +200,7 @@ namespace Host
                         var view = (View)template.CreateContent();
                         view.BindingContext = item;
                         view.Parent = items;
-                        AddRow(all, items, view, owner, bounds, row++, null);
+                        AddRow(all, view, owner, bounds, row++, null);
                     }
                     return;
             }
@@ -210,7 +211,7 @@ namespace Host
             }
         }
 
-        void AddRow(List<Shown> all, Element list, View view, string owner, Rectangle bounds, int index, Action touch)
+        void AddRow(List<Shown> all, View view, string owner, Rectangle bounds, int index, Action touch)
         {
             if (view == null) return;
             var parts = new List<string>();
