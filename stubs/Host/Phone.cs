@@ -105,6 +105,7 @@ namespace Host
         class Shown
         {
             public Element Element;
+            public string Name;
             public string Owner;
             public string Text;
             public Rectangle Bounds;
@@ -178,7 +179,7 @@ namespace Host
             string described = Describe(element, name);
             if (described != null)
             {
-                all.Add(new Shown { Element = element, Owner = owner, Text = described, Bounds = bounds });
+                all.Add(new Shown { Element = element, Name = name, Owner = owner, Text = described, Bounds = bounds });
             }
 
             switch (element)
@@ -356,11 +357,11 @@ namespace Host
         }
 
         /// <summary>
-        /// The topmost shown element that the target names, and the row it lies in, if any.
+        /// The topmost shown element that the target names, and the row it lies in, if any; else
+        /// a named element that shows nothing of its own.
         /// </summary>
         (Element Element, Shown Row) Find(string target)
         {
-            var names = new Dictionary<Element, string>();
             var shown = Visible();
             for (int i = shown.Count - 1; i >= 0; i--)
             {
@@ -371,16 +372,9 @@ namespace Host
                     if (leaf != null) return (leaf, s);
                     continue;
                 }
-                NameFieldsOfOwners(s.Element, names);
-                names.TryGetValue(s.Element, out string name);
-                if (Matches(s.Element, target, name)) return (s.Element, null);
+                if (Matches(s.Element, target, s.Name)) return (s.Element, null);
             }
-            return (null, null);
-        }
-
-        static void NameFieldsOfOwners(Element element, Dictionary<Element, string> names)
-        {
-            for (Element e = element; e != null; e = e.Parent) NameFields(e, names);
+            return (FindNamed(target), null);
         }
 
         static bool Matches(Element element, string target, string name)
@@ -417,7 +411,6 @@ namespace Host
         void Tap(string target)
         {
             var (element, row) = Find(target);
-            element ??= FindNamed(target);
             if (element == null) { Console.WriteLine("TAP: nothing shows " + target); return; }
             // The nearest thing at or above the element that takes a touch takes it.
             for (Element e = element; e != null; e = e.Parent)
@@ -444,7 +437,6 @@ namespace Host
         void Type(string target, string text)
         {
             var (element, _) = Find(target);
-            element ??= FindNamed(target);
             if (element is Entry entry) entry.Text = text;
             else Console.WriteLine("TYPE: no entry " + target);
         }
@@ -460,7 +452,6 @@ namespace Host
                 target = string.Join(" ", words[..^1]);
             }
             var (element, _) = Find(target);
-            element ??= FindNamed(target);
             for (Element e = element; e != null; e = e.Parent)
             {
                 if (e is View view && view.GestureRecognizers.OfType<SwipeGestureRecognizer>().Any())
