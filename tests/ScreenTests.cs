@@ -97,6 +97,8 @@ namespace Tests
             Assert.Contains("image imgLogo: logo_verdi", screen);
             Assert.Contains("row 5: image: menu_phone | label: Chiamaci", screen);
             Assert.DoesNotContain("Chiamaci", Step("swipe vwBackground left"));
+            Assert.Contains("row 5: image: menu_phone", Step("swipe vwHome right"));
+            Step("tap cmdMenu");
 
             Step("tap cmdMenu");
             Assert.Contains("row 2: image: news_sales | label: Saldi estivi", Step("tap Novità"));
@@ -198,7 +200,8 @@ namespace Tests
             Step("back");
             string screen = Step("tap Saldi estivi");
             Assert.Contains("label: Sconti su tutto il negozio.", screen);
-            Assert.Contains("[cmdButton2]" + System.Environment.NewLine + "  image: globe", screen);
+            foreach (var (button, image) in new[] { ("2", "globe"), ("3", "phone"), ("4", "envelope") })
+                Assert.Contains("[cmdButton" + button + "]" + System.Environment.NewLine + "  image: " + image, screen);
             Assert.Contains("web vwWebView: https://www.example.com/saldi", Step("tap Sito"));
             Step("back");
             Assert.Contains("DIAL: 0212345678", Step("tap Chiama"));

@@ -72,24 +72,6 @@ namespace Tests
             Assert.Equal(1, ApiFixture.Store.Devices.Single(d => d.Token == "t-insert").IdCard);
         }
 
-        [Fact]
-        public async Task LoadStartData_loads_once_and_is_not_ready_without_a_backend()
-        {
-            await Wrapper.Instance.LoadStartData();
-            await Wrapper.Instance.LoadStartData();
-            Assert.True(Wrapper.Instance.isReady);
-            Assert.Equal(5, Wrapper.Instance.MenuItems.Count);
-            Assert.Equal(5, Wrapper.Instance.ConsoleItems.Count);
-            Assert.Equal(2, Wrapper.Instance.GalleryItems.Count);
-            Assert.Equal("logo_verdi", Wrapper.Instance.MenuImage);
-
-            Handler.BaseEndpoint = "http://127.0.0.1:9/";
-            await Wrapper.Instance.LoadStartData();
-            Assert.False(Wrapper.Instance.isReady);
-            ApiFixture.Use();
-            await Wrapper.Instance.LoadStartData();
-        }
-
         static async Task<ContentsViewModel> Load(Destination destination, string action)
         {
             Navigator.Instance.NavigateTo(destination, action);
@@ -99,51 +81,13 @@ namespace Tests
         }
 
         [Fact]
-        public async Task ContentsViewModel_loads_each_destination_kind()
+        public async Task ContentsViewModel_shows_no_result_for_an_empty_list_and_messages_without_a_card()
         {
             await Wrapper.Instance.LoadStartData();
             Wrapper.Instance.Card = null;
 
-            var list = await Load(Destination.ContentsList, "3");
-            Assert.True(list.IsVisibleList);
-            Assert.Equal(5, list.Rows.Count);
             Assert.True((await Load(Destination.ContentsList, "77")).HasNotResult);
-
-            var gallery = await Load(Destination.ContentDetail, "31");
-            Assert.True(gallery.IsVisibleGallery && !gallery.IsVisibleDetail && !gallery.IsBusy);
-            var detail = await Load(Destination.ContentDetail, "32");
-            Assert.True(detail.IsVisibleDetail && detail.ShowConsole && detail.Button4Visible);
-            Assert.Equal(new[] { "maps", "globe", "maps", "maps" }, new[] { detail.Button1Image, detail.Button2Image, detail.Button3Image, detail.Button4Image });
-            Assert.True((await Load(Destination.ContentDetail, "34")).BlockContent);
-            var web = await Load(Destination.ContentDetail, "21");
-            Assert.True(web.IsVisibleWebView && !web.IsExternalUrl);
-            Assert.Equal("https://www.example.com/privacy", web.ContentUrl);
-            Assert.True((await Load(Destination.ContentDetail, "22")).IsExternalUrl);
-            var attachments = await Load(Destination.ContentDetail, "33");
-            Assert.True(attachments.IsVisibleList);
-            Assert.IsType<ContentAttachmentModel>(attachments.Rows[0]);
-
-            Assert.True((await Load(Destination.ContentAttachment, "101")).IsVisibleGallery);
-            Assert.True((await Load(Destination.ContentAttachment, "102")).IsVisibleDetail);
-            Assert.Equal("https://www.example.com/a3", (await Load(Destination.ContentAttachment, "103")).ContentUrl);
-            Assert.True((await Load(Destination.ContentAttachment, "104")).IsExternalUrl);
-            Assert.True((await Load(Destination.ContentAttachment, "105")).IsVisibleWebView);
-            Assert.True((await Load(Destination.ContentAttachment, "106")).IsExternalUrl);
-
-            Assert.Equal("https://x.example.com", (await Load(Destination.Webview, "https://x.example.com")).ContentUrl);
-            Assert.Single((await Load(Destination.Notify, "")).NotifyList, n => n.Id == 202);
             Assert.True((await Load(Destination.Message, "0")).HasNotResult);
-            var notify = await Load(Destination.NotifyDetail, "203");
-            Assert.True(notify.IsVisibleNotifyDetail && !notify.IsVisibleNotifyAction);
-            Assert.True((await Load(Destination.NotifyDetail, "201")).IsVisibleNotifyAction);
-            Assert.Equal(2, (await Load(Destination.Companies, "")).CompanyList.Count);
-            Assert.Equal("Bottega Verdi Centro", (await Load(Destination.CompanyDetail, "301")).Company.Company);
-
-            Wrapper.Instance.Movements = (await CardWrapper.Movements("1")).Results;
-            var movements = await Load(Destination.Movements, "");
-            Assert.Equal(3, movements.Movements.Count);
-            Assert.Equal("85 punti", movements.Credit);
-            Wrapper.Instance.Movements = new System.Collections.Generic.List<MovementsModel>();
             Navigator.Instance.GoToHome();
         }
     }

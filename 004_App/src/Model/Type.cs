@@ -24,12 +24,13 @@ namespace App.Model.Type
         MailComposer,
         Movements,
         QRReader,
-        ExternalUrl,
-        CardDetailFromConfig,
-        Scan,
-        FacebookPage,
-        InstagramPage,
-        Phone,
-        Email,
+        // Button icons: ContentsViewModel.GetButtonImage reads these as server destination codes.
+        ExternalUrl = 25,
+        CardDetailFromConfig = 10,
+        Scan = 23,
+        FacebookPage = 30,
+        InstagramPage = 31,
+        Phone = 27,
+        Email = 28,
     }
 }
