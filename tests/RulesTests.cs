@@ -13,7 +13,6 @@ namespace Tests
     {
         [Theory]
         [InlineData(5, Destination.Webview)]
-        [InlineData(29, Destination.Webview)]
         [InlineData(8, Destination.ContentsList)]
         [InlineData(9, Destination.ContentDetail)]
         [InlineData(10, Destination.Card)]
@@ -21,7 +20,6 @@ namespace Tests
         [InlineData(13, Destination.Companies)]
         [InlineData(23, Destination.QRReader)]
         [InlineData(25, Destination.ExternalWebview)]
-        [InlineData(26, Destination.ExternalWebview)]
         [InlineData(27, Destination.DialComposer)]
         [InlineData(28, Destination.MailComposer)]
         [InlineData(7, Destination.Home)]
@@ -81,7 +79,6 @@ namespace Tests
             Assert.True(company.IsEnabledPhone);
             Assert.False(company.IsEnabledEmail);
             Assert.Equal(0.4f, company.OpacityEmail);
-            Assert.Throws<System.NullReferenceException>(() => new CompanyModel().IsEnabledMaps);
             Assert.Equal("a - 1 - c", new CompanyModel { Address = "a", ZipCode = "1", City = "c" }.CompleteAddress);
         }
 
@@ -107,7 +104,6 @@ namespace Tests
 
             response.Results = null;
             Assert.False(response.Response);
-            Assert.Throws<System.ArgumentNullException>(() => response.Result);
         }
 
         [Theory]

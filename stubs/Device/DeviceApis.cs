@@ -6,9 +6,9 @@ using System.Threading.Tasks;
 
 namespace Xamarin.Essentials
 {
-    public enum PermissionStatus { Unknown, Denied, Disabled, Granted, Restricted }
+    public enum PermissionStatus { Denied }
 
-    public enum BrowserLaunchMode { SystemPreferred, External }
+    public enum BrowserLaunchMode { SystemPreferred }
 
     public static class DeviceInfo
     {

@@ -17,6 +17,7 @@ namespace Host
     {
         readonly BlockingCollection<(SendOrPostCallback Callback, object State)> _Queue = new();
         int _HttpInFlight;
+        int _Operations;
 
         public Thread Thread { get; private set; }
 
@@ -36,13 +37,18 @@ namespace Host
 
         public override void Post(SendOrPostCallback d, object state) => _Queue.Add((d, state));
 
+        // Each async void method that runs here tells when it starts and when it ends.
+        public override void OperationStarted() => Interlocked.Increment(ref _Operations);
+        public override void OperationCompleted() => Interlocked.Decrement(ref _Operations);
+
         public override void Send(SendOrPostCallback d, object state)
         {
             if (Thread.CurrentThread == Thread) d(state); else Post(d, state);
         }
 
         /// <summary>
-        /// Runs posted work until none has come for a while and no HTTP call is under way.
+        /// Runs posted work until none has come for a while and no async void method, HTTP call or
+        /// pool item is under way.
         /// </summary>
         public void Pump(int quietMilliseconds = 120, int timeoutMilliseconds = 15000)
         {
@@ -61,7 +67,7 @@ namespace Host
                         catch (Exception ex) { Console.WriteLine("APP ERROR: " + ex.GetBaseException().Message); }
                         quiet.Restart();
                     }
-                    else if (Volatile.Read(ref _HttpInFlight) > 0 || ThreadPool.PendingWorkItemCount > 0)
+                    else if (Volatile.Read(ref _Operations) > 0 || Volatile.Read(ref _HttpInFlight) > 0 || ThreadPool.PendingWorkItemCount > 0)
                     {
                         quiet.Restart();
                     }

@@ -17,7 +17,17 @@ for (int i = 0; i < args.Length; i++)
 }
 if (startApi)
 {
-    var server = await Api.ApiServer.StartAsync(new Uri(api).Port);
+    Microsoft.AspNetCore.Builder.WebApplication server;
+    try
+    {
+        server = await Api.ApiServer.StartAsync(new Uri(api).Port);
+    }
+    catch (IOException)
+    {
+        // Another host holds the port: this one starts its own stand-in on a free port.
+        server = await Api.ApiServer.StartAsync(0);
+        api = server.Urls.First() + "/";
+    }
     Console.WriteLine("API stand-in listening on " + string.Join(", ", server.Urls));
 }
 
