@@ -22,7 +22,9 @@ namespace App.Droid
             base.OnCreate(bundle);
             // Essentials is initialised before Forms so platform services are ready when the
             // shared application loads.
-            Xamarin.Essentials.Platform.Init(this, savedInstanceState: null);
+            Xamarin.Essentials.Platform.Init(this, bundle: null);
+            // The scanner needs the application before Logon or the QR-reader destination scans.
+            ZXing.Mobile.MobileBarcodeScanner.Initialize(Application);
 
             
             global::Xamarin.Forms.Forms.Init(this, bundle);
