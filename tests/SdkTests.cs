@@ -21,6 +21,12 @@ namespace Tests
             Assert.Equal(5, (await ConsoleWrapper.List("23")).Results.Count);
             Assert.Equal("gallery_photos", (await GalleryWrapper.List("23")).Result.Image);
             Assert.False((await AppWrapper.Get("99")).Response);
+
+            // Requests share one client, so they leave no open connection each behind them.
+            for (int i = 0; i < 5; i++) await AppWrapper.Get("23");
+            int port = new System.Uri(ApiFixture.Url).Port;
+            Assert.True(System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections()
+                .Count(c => c.RemoteEndPoint.Port == port && c.State == System.Net.NetworkInformation.TcpState.Established) < 5);
         }
 
         [Fact]

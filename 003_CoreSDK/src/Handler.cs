@@ -99,12 +99,15 @@ namespace Core.SDK
         /// <returns>Stringa di endpoint</returns>
         private static String CreateRequest(EndpointClassType endpointClass, EndpointMethodType endpointMethod, String authorization)
         {
-            //Creazione HttpClient
-            _HttpClient = new HttpClient();
-            _HttpClient.DefaultRequestHeaders.Accept.Clear();
-            _HttpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/vnd.github.v3+json"));
-            var plainTextBytes = System.Text.Encoding.ASCII.GetBytes(authorization);
-            _HttpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(plainTextBytes));
+            //Creazione HttpClient, una sola volta: le richieste seguenti lo riusano
+            if (_HttpClient == null)
+            {
+                _HttpClient = new HttpClient();
+                _HttpClient.DefaultRequestHeaders.Accept.Clear();
+                _HttpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/vnd.github.v3+json"));
+                var plainTextBytes = System.Text.Encoding.ASCII.GetBytes(authorization);
+                _HttpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(plainTextBytes));
+            }
 
             return GetEndpoint(endpointClass, endpointMethod); //tutta la stringa di endpoint
         }
