@@ -9,7 +9,7 @@ namespace App.Droid
     [Activity(Label = "PuntosDigital",
         Icon = "@drawable/IconNotFit",
         Theme = "@style/MainTheme", 
-        MainLauncher = true, 
+        MainLauncher = false, 
         LaunchMode = LaunchMode.SingleTop, 
         ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation | ConfigChanges.UiMode | ConfigChanges.ScreenLayout | ConfigChanges.SmallestScreenSize )]
     public partial class MainActivity : FormsAppCompatActivity
@@ -42,8 +42,9 @@ namespace App.Droid
 
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
         {
-            // Only forwards to the base handler; the runtime permission results still flow through
-            // it.
+            // Essentials receives the runtime permission results first, so that its permission
+            // requests complete; then the base handler.
+            Xamarin.Essentials.Platform.OnRequestPermissionsResult(requestCode, permissions, grantResults);
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
         }
 

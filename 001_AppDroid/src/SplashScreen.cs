@@ -25,6 +25,8 @@ namespace App.Droid
             }
 
             StartActivity(intent);
+            // The splash leaves the back stack, so back on the main screen exits the app.
+            Finish();
         }
     }
 }
