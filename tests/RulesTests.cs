@@ -36,6 +36,7 @@ namespace Tests
         {
             var navigator = new Navigator();
             Assert.False(navigator.CanGoBack());
+            Assert.Equal(Destination.Home, navigator.GoToHome().Destination);
             navigator.NavigateTo(Destination.ContentsList, "1");
             navigator.NavigateTo(Destination.ContentDetail, "2");
             navigator.NavigateTo(Destination.ContentAttachment, "3");

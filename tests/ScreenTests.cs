@@ -166,7 +166,15 @@ namespace Tests
             Step("tap SALVA");
             Assert.Equal("4321", ApiFixture.Store.Cards.Single(c => c.Id == 2).Pin);
             Assert.Equal("4321", phone.App.Properties["pin"]);
-            ApiFixture.Store.Cards.Single(c => c.Id == 2).Pin = "5678";
+            // A card that the server no longer holds is not updated, and the saved PIN stays.
+            var card = ApiFixture.Store.Cards.Single(c => c.Id == 2);
+            ApiFixture.Store.Cards.Remove(card);
+            Step("tap user");
+            Step("type txtPin 9999");
+            Assert.Contains("ALERT Alert: I dati non sono stati aggiornati", Step("tap SALVA"));
+            Assert.Equal("4321", phone.App.Properties["pin"]);
+            ApiFixture.Store.Cards.Add(card);
+            card.Pin = "5678";
         }
 
         [Fact]
@@ -340,6 +348,10 @@ namespace Tests
             screen = Step("tap tile_scan");
             Assert.Contains("BROWSER: https://www.example.com/qr", screen);
             Assert.Contains("label: Entra con la tua card", screen);
+            Console.SetIn(new StringReader("ciao\n"));
+            screen = Step("tap tile_scan");
+            Assert.DoesNotContain("APP ERROR", screen);
+            Assert.DoesNotContain("BROWSER", screen);
         }
 
         [Fact]

@@ -469,10 +469,11 @@ namespace App
             // opened.
             result = "";
             await StartQRReader();
-            if(!result.Equals(""))
+            if(Uri.TryCreate(result, UriKind.Absolute, out _))
             {
-                // The scanned text is pushed as an ExternalWebview destination and opened in the
-                // system browser. Stepping back afterwards pops that entry.
+                // Scanned text that reads as an absolute URL is pushed as an ExternalWebview
+                // destination and opened in the system browser; other text opens nothing.
+                // Stepping back afterwards pops that entry.
                 Navigator.Instance.NavigateTo(Model.Type.Destination.ExternalWebview, result);
                 await NavigateToExternalWeb();
 

@@ -35,7 +35,8 @@ namespace Xamarin.Essentials
 
         public static Task OpenAsync(string uri, BrowserLaunchMode launchMode)
         {
-            Console.WriteLine("BROWSER: " + uri);
+            // The phone's browser takes only an absolute URI and throws on any other text.
+            Console.WriteLine("BROWSER: " + new Uri(uri).OriginalString);
             return Task.CompletedTask;
         }
     }

@@ -144,12 +144,15 @@ namespace App.Control
         public Navigation GoToHome()
         {
             // Pops down to the single bottom entry, which is the first Home, dropping all later
-            // history.
+            // history. Before any navigation the stack is empty and the first Home stays current.
             while (this.navigatorStack.Count > 1)
             {
                 this.CurrentDestination = this.navigatorStack.Pop();
             }
-            CurrentDestination = this.navigatorStack.Peek();
+            if (this.navigatorStack.Count > 0)
+            {
+                CurrentDestination = this.navigatorStack.Peek();
+            }
             return CurrentDestination;
         }
     }

@@ -455,6 +455,11 @@ namespace App.ViewModel
             IsVisibleMovements = false;
             Movements = new ObservableCollection<MovementsViewModel>();
             IsExternalUrl = false;
+            ShowConsole = false;
+            Button1Visible = false;
+            Button2Visible = false;
+            Button3Visible = false;
+            Button4Visible = false;
         }
 
         /// <summary>

@@ -45,11 +45,12 @@ namespace App.Views {
 
             await viewModel.Load();
 
-            // After loading, the view leaves through ComeBack when either of these flags holds.
+            // After loading, the view leaves through ComeBack once, when the tracking permission
+            // is not missing or the content opened in the external browser.
             if (!viewModel.HasNotTrackingPermission) {
                 ComeBack((object)null, null);
             }
-            if (viewModel.IsExternalUrl) {
+            else if (viewModel.IsExternalUrl) {
                 ComeBack((object)null, null);
             }
 

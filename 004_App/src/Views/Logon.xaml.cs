@@ -213,7 +213,17 @@ namespace App.Views
 			Control.Wrapper.Instance.Card.Email = this.txtEmail.Text;
 
 			// Lanzamos la actualización
-			await CardWrapper.Update(Control.Wrapper.Instance.Card);
+			ResponseModel<CardModel> response = await CardWrapper.Update(Control.Wrapper.Instance.Card);
+
+			// Si el servidor no la acepta, el PIN del disco no cambia
+			if (response?.Result == null)
+			{
+				viewModel.IsBusy = false;
+
+				await Application.Current.MainPage.DisplayAlert("Alert", "I dati non sono stati aggiornati", "Chiudi");
+
+				return;
+			}
 
 			// Guardamos la información en el disco
 			Application.Current.Properties["pin"] = Control.Wrapper.Instance.Card.Pin;
