@@ -100,7 +100,6 @@ namespace App
             else
             {
                 vwError.IsVisible = true;
-                vwError.IsVisible = true;
             }
 
             vwPreloader.IsRunning = false;

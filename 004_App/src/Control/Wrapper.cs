@@ -25,7 +25,7 @@ namespace App.Control
             get {
                 // Once a card is set its account id wins over the stored value, so setting
                 // IdAccount has no visible effect while Card is non-null.
-                return (this.Card?.IdAccount.ToString() ?? this._IdAccount.ToString());
+                return (this.Card?.IdAccount.ToString() ?? this._IdAccount);
             }
             set
             {

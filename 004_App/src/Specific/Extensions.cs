@@ -15,11 +15,11 @@ namespace App.Specific
         public static void SetIPhoneSafeArea(this ContentPage page)
         {
             string model = DeviceInfo.Model;
-            var num = model.ToLower().Contains("iphone11") ||
+            var useSafeArea = model.ToLower().Contains("iphone11") ||
                 model.ToLower().Contains("iphone12") ||
                 model.ToLower() == "iphone10,3";
 
-            if (num)
+            if (useSafeArea)
 
             {
                 page.On<iOS>().SetUseSafeArea(true);

@@ -48,10 +48,10 @@ namespace App.Views {
             // After loading, the view leaves through ComeBack once, when the tracking permission
             // is not missing or the content opened in the external browser.
             if (!viewModel.HasNotTrackingPermission) {
-                ComeBack((object)null, null);
+                ComeBack(null, null);
             }
             else if (viewModel.IsExternalUrl) {
-                ComeBack((object)null, null);
+                ComeBack(null, null);
             }
 
             // The credit is copied once after loading, so it does not follow later changes in the
