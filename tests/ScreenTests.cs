@@ -51,7 +51,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job01_start_shows_home_with_the_app_settings_gallery_and_tiles()
+        public void Start_shows_home_with_the_app_settings_gallery_and_tiles()
         {
             string screen = Step("show");
             Assert.Contains("image imgBackground: home_background", screen);
@@ -63,7 +63,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job02_without_start_data_the_retry_panel_runs_the_start_again()
+        public void Without_start_data_the_retry_panel_runs_the_start_again()
         {
             Handler.BaseEndpoint = "http://127.0.0.1:9/";
             phone.Restart();
@@ -78,7 +78,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job03_a_remembered_sign_in_loads_the_card_at_start()
+        public void A_remembered_sign_in_loads_the_card_at_start()
         {
             phone.App.Properties["code"] = "1001";
             phone.App.Properties["pin"] = "1234";
@@ -90,7 +90,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job04_side_menu_toggles_and_its_rows_navigate()
+        public void Side_menu_toggles_and_its_rows_navigate()
         {
             Assert.DoesNotContain("label: Novità", Step("show"));
             string screen = Step("tap cmdMenu");
@@ -108,7 +108,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job05_tiles_and_gallery_open_their_destinations()
+        public void Tiles_and_gallery_open_their_destinations()
         {
             Assert.Contains("label: Saldi estivi", Step("tap tile_news"));
             Step("tap cmdHomePage");
@@ -120,7 +120,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job06_sign_in_checks_fields_and_data_then_stores_the_card()
+        public void Sign_in_checks_fields_and_data_then_stores_the_card()
         {
             phone.App.Properties["token"] = "push-token-1";
             Step("tap vwLogin");
@@ -144,7 +144,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job07_the_qr_icon_fills_number_and_pin()
+        public void The_qr_icon_fills_number_and_pin()
         {
             Step("tap vwLogin");
             Console.SetIn(new StringReader("https://www.example.com/card?c=1002-5678\n"));
@@ -154,7 +154,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job08_card_data_is_shown_and_saved()
+        public void Card_data_is_shown_and_saved()
         {
             SignIn("1002", "5678");
             string screen = Step("tap user");
@@ -178,7 +178,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job09_sign_out_drops_the_card_and_the_saved_code()
+        public void Sign_out_drops_the_card_and_the_saved_code()
         {
             SignIn();
             Step("tap user");
@@ -189,7 +189,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job10_logon_opens_the_request_page_and_the_info_list()
+        public void Logon_opens_the_request_page_and_the_info_list()
         {
             Step("tap vwLogin");
             Assert.Contains("web vwWebView: https://www.example.com/richiedi-card", Step("tap Richiedi le credenziali"));
@@ -201,7 +201,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job11_contents_open_by_layout_and_their_buttons_by_destination()
+        public void Contents_open_by_layout_and_their_buttons_by_destination()
         {
             Step("tap tile_news");
             Assert.Contains("image: shop_photos", Step("tap Galleria"));
@@ -224,7 +224,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job11_reserved_contents_are_blocked_until_sign_in()
+        public void Reserved_contents_are_blocked_until_sign_in()
         {
             Step("tap tile_news");
             string screen = Step("tap Offerte soci");
@@ -245,7 +245,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job12_attachments_open_by_their_layout()
+        public void Attachments_open_by_their_layout()
         {
             Step("tap tile_news");
             string screen = Step("tap Allegati");
@@ -269,7 +269,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job13_notifications_and_messages_with_their_details()
+        public void Notifications_and_messages_with_their_details()
         {
             string screen = Step("tap cmdNotify");
             Assert.Contains("label: Benvenuto", screen);
@@ -289,7 +289,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job14_the_reserved_area_lists_the_card_area_contents()
+        public void The_reserved_area_lists_the_card_area_contents()
         {
             SignIn();
             string screen = Step("tap Area riservata");
@@ -298,7 +298,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job15_movements_show_arrows_dates_values_and_the_credit()
+        public void Movements_show_arrows_dates_values_and_the_credit()
         {
             SignIn();
             string screen = Step("tap Movimenti");
@@ -308,7 +308,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job16_companies_with_links_dial_mail_and_disabled_empty_links()
+        public void Companies_with_links_dial_mail_and_disabled_empty_links()
         {
             Step("tap cmdMenu");
             Step("tap Negozi");
@@ -334,7 +334,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job17_web_browser_dial_mail_and_qr_destinations()
+        public void Web_browser_dial_mail_and_qr_destinations()
         {
             Step("tap cmdMenu");
             Assert.Contains("web vwWebView: https://www.example.com", Step("tap Sito web"));
@@ -355,7 +355,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job18_back_arrow_close_and_back_button_go_through_the_history()
+        public void Back_arrow_close_and_back_button_go_through_the_history()
         {
             Step("tap tile_news");
             Step("tap Saldi estivi");
@@ -373,7 +373,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job19_a_notification_handed_in_at_launch_opens_once()
+        public void A_notification_handed_in_at_launch_opens_once()
         {
             phone.Restart("202");
             Assert.Contains("label: Da lunedì apriamo alle 8.", Step("show"));
